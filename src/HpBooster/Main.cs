@@ -5,6 +5,8 @@ using BoneLib.BoneMenu;
 using UnityEngine;
 using Il2CppSLZ.Marrow;
 
+[assembly: MelonInfo(typeof(HpBooster.Main), "HpBooster", "1.1.0", null)]
+
 namespace HpBooster
 {
     public class Main : MelonMod

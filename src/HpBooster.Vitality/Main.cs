@@ -5,6 +5,8 @@ using UnityEngine;
 using System;
 using Il2CppSLZ.Marrow;
 
+[assembly: MelonInfo(typeof(hpbooster.Main), "HP Booster", "1.0.0", null)]
+
 namespace hpbooster
 {
     public class Main : MelonMod
