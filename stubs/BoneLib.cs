@@ -16,28 +16,32 @@ namespace BoneLib.BoneMenu
 {
     public class Page
     {
-        public static Page Root { get; } = new Page("Root");
-        public readonly string Name;
+        public static Page Root { get; } = new Page { Name = "Root" };
+        public string Name;
         public readonly List<Page> Pages = new List<Page>();
         public readonly List<Element> Elements = new List<Element>();
 
-        private Page(string name) => Name = name;
-
         public Page CreatePage(string name, Color color)
         {
-            var page = new Page(name);
+            var page = new Page { Name = name };
             Pages.Add(page);
             return page;
         }
 
-        public BoolElement CreateBool(string name, Color color, bool value, Action<bool> callback) =>
-            Add(new BoolElement { ElementName = name, Value = value, Callback = callback });
+        public Element CreateBool(string name, Color color, bool value, Action<bool> callback) =>
+            Add(new Element { ElementName = name, Press = _ => callback(value = !value), Shown = () => value });
 
-        public FloatElement CreateFloat(string name, Color color, float value, float increment, float min, float max, Action<float> callback) =>
-            Add(new FloatElement { ElementName = name, Value = value, Increment = increment, Min = min, Max = max, Callback = callback });
+        // A float element steps up for a direction of 1, down for -1, staying within its min and max.
+        public FloatElement CreateFloat(string name, Color color, float value, float increment, float min, float max, Action<float> callback)
+        {
+            var element = new FloatElement { ElementName = name, Value = value };
+            element.Press = direction => callback(element.Value = Math.Clamp(element.Value + direction * increment, min, max));
+            element.Shown = () => element.Value;
+            return Add(element);
+        }
 
-        public FunctionElement CreateFunction(string name, Color color, Action callback) =>
-            Add(new FunctionElement { ElementName = name, Callback = callback });
+        public Element CreateFunction(string name, Color color, Action callback) =>
+            Add(new Element { ElementName = name, Press = _ => callback() });
 
         private T Add<T>(T element) where T : Element
         {
@@ -46,41 +50,17 @@ namespace BoneLib.BoneMenu
         }
     }
 
-    public abstract class Element
+    public class Element
     {
         public string ElementName;
+        internal Action<int> Press;
+        internal Func<object> Shown = () => "";
 
-        // A float element steps up for a direction of 1, down for -1.
-        public abstract void Press(int direction);
-
-        public override string ToString() => ElementName;
-    }
-
-    public class BoolElement : Element
-    {
-        public bool Value;
-        internal Action<bool> Callback;
-
-        public override void Press(int direction) => Callback(Value = !Value);
-
-        public override string ToString() => $"{ElementName} {Value}";
+        public override string ToString() => $"{ElementName} {Shown()}".TrimEnd();
     }
 
     public class FloatElement : Element
     {
         public float Value;
-        internal float Increment, Min, Max;
-        internal Action<float> Callback;
-
-        public override void Press(int direction) => Callback(Value = Math.Clamp(Value + direction * Increment, Min, Max));
-
-        public override string ToString() => $"{ElementName} {Value}";
-    }
-
-    public class FunctionElement : Element
-    {
-        internal Action Callback;
-
-        public override void Press(int direction) => Callback();
     }
 }

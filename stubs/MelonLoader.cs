@@ -8,7 +8,6 @@ using Tomlet.Models;
 
 namespace MelonLoader
 {
-    [AttributeUsage(AttributeTargets.Assembly)]
     public class MelonInfoAttribute : Attribute
     {
         public readonly Type SystemType;
